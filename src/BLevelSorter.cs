@@ -1,0 +1,80 @@
+using UnityEngine;
+#if UNITY_EDITOR
+using UnityEditor;
+#endif
+
+[System.Serializable]
+[ExecuteInEditMode]
+public class BLevelSorter : MonoBehaviour 
+{
+    MeshRenderer playerSprite;
+
+    #if UNITY_EDITOR
+    [MenuItem("Window/SortLevel")]
+    public static void ShowWindow()
+    {
+        var loadedLevels = GameObject.FindObjectsOfType<BLevelSorter>();
+        for (int i = 0; i < loadedLevels.Length; i++)
+        {
+            var lvlSorter = loadedLevels[i];
+            applySortToChildren(lvlSorter.transform, null);
+        }
+    }
+    #endif
+
+    public static void SetSortOrder(MeshRenderer _obj)
+    {
+        Vector3 tmpViewport = Camera.main.ScreenToViewportPoint(_obj.transform.position);
+        _obj.sortingOrder = getSortOrder(tmpViewport.y);
+    }
+
+    void Awake()
+    {
+    }
+
+    static void applySortToChildren(Transform _source, MeshRenderer _parent)
+    {
+        int children = _source.childCount;
+
+        if(children > 0)
+        {
+            MeshRenderer[] spriteChildrenLine = new MeshRenderer[children];
+            for (int i = 0; i < children; i++)
+            {
+                spriteChildrenLine[i] = _source.GetChild(i).GetComponent<MeshRenderer>();
+            }
+            sortLayersFromPosition(spriteChildrenLine, _parent);
+        }
+    }
+
+    static void sortLayersFromPosition(MeshRenderer[] _sprites, MeshRenderer _parent)
+    {
+        for (int i = 0; i < _sprites.Length; i++)
+        {
+            MeshRenderer sprite = _sprites[i];
+            if(sprite == null)
+                continue;
+
+            Renderer r = sprite.GetComponent<Renderer>();
+            if(r == null || r.sortingLayerName != "Foreground")
+                continue;
+
+            if(_parent == null)
+            {
+                Vector3 tmpViewport = Camera.main.ScreenToViewportPoint(sprite.transform.position);
+                sprite.sortingOrder = getSortOrder(tmpViewport.y);
+            }
+            else
+            {
+                sprite.sortingOrder += _parent.sortingOrder;
+            }
+            applySortToChildren(sprite.transform, sprite);
+        }
+    }
+
+    static int getSortOrder(float _y)
+    {
+        int yPos = -1 * (int)(100f * _y); //precision
+        return yPos;
+    }
+}
