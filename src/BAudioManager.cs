@@ -134,7 +134,7 @@ public class BAudioManager : MonoBehaviour
     /// <param name="_fadeOutDelay"></param>
     /// <param name="_fadeInTime"></param>
     /// <param name="_fadeInDelay"></param>
-    public static void CrossFade(IAudioWrapper _from, IAudioWrapper _to, float _fadeOutTime, float _fadeOutDelay, float _fadeInTime, float _fadeInDelay)
+    public static void CrossFade(IAudioWrapper _from, IAudioWrapper _to, float _fadeOutTime = 1f, float _fadeOutDelay = 0f, float _fadeInTime = 1f, float _fadeInDelay = 0f)
     {
         // The two timers are independent. Fade-out and fade-in overlap whenever their delay and
         // time windows overlap.

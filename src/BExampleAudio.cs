@@ -71,7 +71,7 @@ public class BExampleAudio : MonoBehaviour
         else if (Input.GetKeyDown(KeyCode.W))
         {
             // Pitch rises 0.1 per press: 1.0, 1.1, 1.2 and so on until the cooldown resets it.
-            BAudioManager.CreateAndPlaySfx(coin, pitch: 1f + pitchCount * 0.1f);
+            BAudioManager.CreateAndPlaySfx(coin, _pitch: 1f + pitchCount * 0.1f);
             pitchCount++;
             W.text = $"W: Pitch sfx ({pitchCount})";
             // Restarting the cooldown means the count resets one second after the last press, not

@@ -80,7 +80,7 @@ public class BScreenFade : BBaseUI
     /// <returns>The coroutine.</returns>
     /// <param name="_time">Time.</param>
     /// <param name="_onEnd">On end.</param>
-    public static Coroutine StartFadeToBlack(float _time, bool _showLoadingText, Action _onEnd = null, float _percentCall = 1)
+    public static Coroutine StartFadeToBlack(float _time, bool _showLoadingText = false, Action _onEnd = null, float _percentCall = 1)
     {
         // Starting a new fade to black stops any fade still running on the instance.
         if(Instance == null)
@@ -98,7 +98,7 @@ public class BScreenFade : BBaseUI
     /// <returns>The coroutine.</returns>
     /// <param name="_time">Time.</param>
     /// <param name="_onEnd">On end.</param>
-    public static Coroutine StartFadeToClear(float _time, bool _showLoadingText, Action _onEnd = null, float _percentCall = 1)
+    public static Coroutine StartFadeToClear(float _time, bool _showLoadingText = false, Action _onEnd = null, float _percentCall = 1)
     {
         // Only a canvas created by this call is destroyed after clearing; an existing one is kept
         // for reuse.

@@ -150,7 +150,7 @@ public static class Utilities
 	{
 	    for (int i = 0; i < _self.Count; i++)
 	    {
-	    	if(_self[i].Equals(_value))
+	    	if(Equals(_self[i], _value))
 	    	{
 	    		return i;
 	    	}
@@ -170,7 +170,7 @@ public static class Utilities
 		int count	= 0;
 		foreach(T t in _self)
 		{
-			if(t.Equals(_value))
+			if(Equals(t, _value))
 			{
 				++count;
 			}

@@ -10,14 +10,14 @@ public static class VectorExtensions
 		return (_source.x >= from.x && _source.x < to.x && _source.y >= from.y && _source.y < to.y);
 	}
 
-	public static void RotateCW(this Vector2Int a)
+	public static void RotateCW(ref this Vector2Int a)
 	{
 		int c	= a.x;
 		a.x = a.y;
 		a.y = -c;
 	}
 
-	public static void RotateCCW(this Vector2Int a)
+	public static void RotateCCW(ref this Vector2Int a)
 	{
 		int c	= a.x;
 		a.x = -a.y;
