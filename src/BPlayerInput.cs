@@ -38,6 +38,11 @@ public class BPlayerInput : MonoBehaviour
             return;
 
         rb.AddForce(playerInput.Movement.Value * DesignValues.PlayerFeel.RocketBaseForceAdd);
+    }
+
+    private void LateUpdate()
+    {
+        // Capped after the physics steps, as BBaseObject caps its speed.
         rb.velocity = Vector2.ClampMagnitude(rb.velocity, DesignValues.PlayerFeel.DadMaxVelocity);
     }
 }

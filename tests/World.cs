@@ -27,7 +27,6 @@ public abstract class World
 
     protected static void Run(float _seconds) => Host.Run(_seconds);
     protected static bool Logged(string _text) => Host.Lines.Any(l => l.Contains(_text));
-    protected static int Line(string _text) => Host.Lines.FindIndex(l => l.Contains(_text));
     protected static bool Gone(Object _obj) => _obj == null;
 
     protected static GameObject Make(string _name, float _x = 0f, float _y = 0f, Transform _parent = null)
@@ -38,12 +37,20 @@ public abstract class World
         return go;
     }
 
-    /// <summary>A body with a box collider of the given size.</summary>
-    protected static Rigidbody2D Body(string _name, float _x, float _size, Transform _parent = null)
+    /// <summary>A body with a box collider of the given size (none at 0).</summary>
+    protected static Rigidbody2D Body(string _name, float _x, float _size)
     {
-        var go = Make(_name, _x, 0f, _parent);
-        go.AddComponent<BoxCollider2D>().size = new Vector2(_size, _size);
+        var go = Make(_name, _x);
+        if (_size > 0f) go.AddComponent<BoxCollider2D>().size = new Vector2(_size, _size);
         return go.AddComponent<Rigidbody2D>();
+    }
+
+    /// <summary>A trigger child of the given script under the parent.</summary>
+    protected static void Trigger<T>(Component _parent) where T : Component
+    {
+        var child = Make(_parent.name + " Trigger", _parent.transform.position.x, 0f, _parent.transform);
+        child.AddComponent<BoxCollider2D>().isTrigger = true;
+        child.AddComponent<T>();
     }
 
     protected static T Find<T>(string _name) where T : Component => Object.FindObjectsOfType<T>().First(c => c.name == _name);
