@@ -153,7 +153,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool serialized = t.Assembly == typeof(Object).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField));
-                    if (f.IsInitOnly || f.IsNotSerialized || !serialized) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !serialized) continue;
                     object v = f.GetValue(_from);
                     if (v is Object o && _map.TryGetValue(o, out Object mapped)) v = mapped;
                     else if (v is Object[] array) v = mapArray(array, _map);
