@@ -97,10 +97,7 @@ namespace UnityEngine
                 case YamlMappingNode m: return new Vector3(f(m, "x"), f(m, "y"), f(m, "z"));
                 case YamlSequenceNode s:
                     Type e = _type.GetElementType();
-                    var items = s.Children.Select(c => convert(c, e, _ids)).ToArray();
-                    var array = Array.CreateInstance(e, items.Length);
-                    Array.Copy(items, array, items.Length);
-                    return array;
+                    return Host.Typed(s.Children.Select(c => convert(c, e, _ids)).ToArray(), e);
             }
             string v = ((YamlScalarNode)_node).Value;
             if (_type == typeof(string)) return v;
