@@ -1,15 +1,17 @@
+using InControl;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Video;
 
 /// <summary>
 /// The four scenes, built in code the way the scene files would hold them (the host's part), with
-/// blank placeholder clips.
+/// blank placeholder clips; Register also registers the OUYA device manager, as InControl would.
 /// </summary>
 public static class Scenes
 {
     public static void Register()
     {
+        InputManager.AddDeviceManager<OuyaEverywhereDeviceManager>();
         Host.RegisterScene("ExampleAudio", exampleAudio);
         Host.RegisterScene("ExampleUI", () => Make("Example UI").AddComponent<BExampleUI>());
         Host.RegisterScene("Intro", intro);

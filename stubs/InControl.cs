@@ -1,5 +1,6 @@
 // Stand-in for InControl (the parts that src/InControl doesn't hold): action sets read keys
-// through UnityEngine.Input and controls from their Device, which the host's part presses.
+// through UnityEngine.Input and controls from their Device, which the host's part presses; the
+// input manager updates its device managers each frame, before the scripts' Update.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -44,7 +45,19 @@ namespace InControl
     public static class InputManager
     {
         static readonly List<InputDevice> devices = new List<InputDevice>();
+        static readonly List<InputDeviceManager> managers = new List<InputDeviceManager>();
+        static ulong updateTick;
         public static ReadOnlyCollection<InputDevice> Devices => devices.AsReadOnly();
+        /// <summary>Registers a device manager of the type, once.</summary>
+        public static void AddDeviceManager<T>() where T : InputDeviceManager, new()
+        {
+            if (!managers.OfType<T>().Any()) managers.Add(new T());
+        }
+        internal static void Update()
+        {
+            updateTick++;
+            foreach (var manager in managers) manager.Update(updateTick, Time.unscaledDeltaTime);
+        }
         public static void AttachDevice(InputDevice _device)
         {
             if (devices.Contains(_device)) return;

@@ -64,15 +64,12 @@ public class InputTests : World
     [Fact]
     public void OuyaControllersAttachAndDetachOncePerChange()
     {
-        var manager = new OuyaEverywhereDeviceManager();
         OuyaEverywhereDevice.Plug(1, true);
-        manager.Update(1, 0.02f);
-        manager.Update(2, 0.02f);
+        Run(0.1f);
         Assert.Single(Host.Lines, "device attached: OUYA Controller 2");
         InputDevice device = InputManager.Devices.Single(d => d.Name == "OUYA Controller 2");
         OuyaEverywhereDevice.Plug(1, false);
-        manager.Update(3, 0.02f);
-        manager.Update(4, 0.02f);
+        Run(0.1f);
         Assert.Single(Host.Lines, "device detached: OUYA Controller 2");
         Assert.DoesNotContain(device, InputManager.Devices);
     }
