@@ -362,9 +362,9 @@ public class BAudioManager : MonoBehaviour
     //countdown to auto destruction of sfx.
     private static System.Collections.IEnumerator waitForSFXEndThenDestroy(SingleSourceAudioWrapper _aw, Action _onRelease = null)
     {
-        // Checked once per frame. The Stop call below resets the source and returns it to the pool
-        // before the callback runs.
-        while (_aw.Source.isPlaying)
+        // Checked once per frame; a paused source waits for UnPause. The Stop call below resets the
+        // source and returns it to the pool before the callback runs.
+        while (_aw.Source.isPlaying || _aw.Paused)
         {
             yield return null;
         }
@@ -454,10 +454,12 @@ public class BAudioManager : MonoBehaviour
         /// Seconds to wait before playback, used by Play on the DSP clock. Stop resets it to 0.
         /// </summary>
         public double Delay { get => du; private set => du = value; }
+        public bool Paused { get; private set; }
 
         private AudioSource source;
         private AudioType type;
         private double du;
+        private Coroutine release;
 
         public SingleSourceAudioWrapper(AudioSource _source)
         {
@@ -526,6 +528,7 @@ public class BAudioManager : MonoBehaviour
 
         public IAudioWrapper Play(float _fadeInTime = 0.0f)
         {
+            Paused = false;
             Tweener fadeInTween = null;
             if (_fadeInTime > 0.0f)
             {
@@ -559,11 +562,13 @@ public class BAudioManager : MonoBehaviour
         public void Pause()
         {
             source.Pause();
+            Paused = true;
         }
 
         public void UnPause()
         {
             source.UnPause();
+            Paused = false;
         }
 
         public void Stop()
@@ -577,6 +582,14 @@ public class BAudioManager : MonoBehaviour
             source.pitch = 1.0f;
             source.loop = false;
             Delay = 0.0;
+            Paused = false;
+            // Ends a pending release, which would otherwise stop the source again once it is
+            // pooled or in use by another caller.
+            if (release != null)
+            {
+                BAudioManager.Instance.StopCoroutine(release);
+                release = null;
+            }
 
             // remove it from playingSfx / or remove from musicSources
             if (type == AudioType.Sfx && playingSfx.Contains(this))
@@ -611,7 +624,7 @@ public class BAudioManager : MonoBehaviour
             // never runs.
             if (!source.loop)
             {
-                BAudioManager.Instance.StartCoroutine(BAudioManager.waitForSFXEndThenDestroy(this, _onRelease));
+                release = BAudioManager.Instance.StartCoroutine(BAudioManager.waitForSFXEndThenDestroy(this, _onRelease));
             }
         }
     }
@@ -839,8 +852,8 @@ public class BAudioManager : MonoBehaviour
         public void ReleaseWhenFinished(Action _onRelease = null)
         {
             // Counts down once for each direct layer. A nested multi layer counts once, when all
-            // of its own layers have finished. The callback never fires if any layer loops or if
-            // there are no layers.
+            // of its own layers have finished. The callback never fires if any layer loops, is
+            // stopped first, or if there are no layers.
             int count = Layers.Count;
             Action onReleaseLayerStopped = () =>
             {

@@ -30,8 +30,8 @@ public class BBaseObject : MonoBehaviour
     private void OnCollisionEnter2D(Collision2D collision)
     {
         // Either axis at 800 or more triggers an explosion. Being hit checks the other body's
-        // speed, hitting checks this one's.
-        bool beingHitShouldExplode = canExplodeOnBeingHit && (Mathf.Abs(collision.rigidbody.velocity.x) >= 800f || Mathf.Abs(collision.rigidbody.velocity.y) >= 800f);
+        // speed, hitting checks this one's. A collider without a body, such as a wall, never hits.
+        bool beingHitShouldExplode = canExplodeOnBeingHit && collision.rigidbody != null && (Mathf.Abs(collision.rigidbody.velocity.x) >= 800f || Mathf.Abs(collision.rigidbody.velocity.y) >= 800f);
         bool hittingShouldExplode = canExplodeOnHitting && (Mathf.Abs(rb.velocity.x) >= 800f || Mathf.Abs(rb.velocity.y) >= 800f);
         // A player touch launches the object instead, unless the object itself is fast enough to
         // explode.

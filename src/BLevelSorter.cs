@@ -17,14 +17,14 @@ public class BLevelSorter : MonoBehaviour
         for (int i = 0; i < loadedLevels.Length; i++)
         {
             var lvlSorter = loadedLevels[i];
-            applySortToChildren(lvlSorter.transform, null);
+            applySortToChildren(lvlSorter.transform, null, 0);
         }
     }
     #endif
 
     public static void SetSortOrder(MeshRenderer _obj)
     {
-        Vector3 tmpViewport = Camera.main.ScreenToViewportPoint(_obj.transform.position);
+        Vector3 tmpViewport = Camera.main.WorldToViewportPoint(_obj.transform.position);
         _obj.sortingOrder = getSortOrder(tmpViewport.y);
     }
 
@@ -32,7 +32,7 @@ public class BLevelSorter : MonoBehaviour
     {
     }
 
-    static void applySortToChildren(Transform _source, MeshRenderer _parent)
+    static void applySortToChildren(Transform _source, MeshRenderer _parent, int _parentShift)
     {
         int children = _source.childCount;
 
@@ -43,11 +43,11 @@ public class BLevelSorter : MonoBehaviour
             {
                 spriteChildrenLine[i] = _source.GetChild(i).GetComponent<MeshRenderer>();
             }
-            sortLayersFromPosition(spriteChildrenLine, _parent);
+            sortLayersFromPosition(spriteChildrenLine, _parent, _parentShift);
         }
     }
 
-    static void sortLayersFromPosition(MeshRenderer[] _sprites, MeshRenderer _parent)
+    static void sortLayersFromPosition(MeshRenderer[] _sprites, MeshRenderer _parent, int _parentShift)
     {
         for (int i = 0; i < _sprites.Length; i++)
         {
@@ -59,16 +59,19 @@ public class BLevelSorter : MonoBehaviour
             if(r == null || r.sortingLayerName != "Foreground")
                 continue;
 
+            int previousOrder = sprite.sortingOrder;
             if(_parent == null)
             {
-                Vector3 tmpViewport = Camera.main.ScreenToViewportPoint(sprite.transform.position);
+                Vector3 tmpViewport = Camera.main.WorldToViewportPoint(sprite.transform.position);
                 sprite.sortingOrder = getSortOrder(tmpViewport.y);
             }
             else
             {
-                sprite.sortingOrder += _parent.sortingOrder;
+                // Moves by as much as its parent did, keeping its order relative to the parent, so
+                // that sorting again changes nothing.
+                sprite.sortingOrder += _parentShift;
             }
-            applySortToChildren(sprite.transform, sprite);
+            applySortToChildren(sprite.transform, sprite, sprite.sortingOrder - previousOrder);
         }
     }
 

@@ -55,6 +55,24 @@ public class AudioTests : World
         Assert.NotNull(late.clip);
         Run(0.2f);
         Assert.Null(late.clip);
+
+        var paused = BAudioManager.CreateSfx(clip("Paused", 0.5f));
+        paused.Play().ReleaseWhenFinished();
+        paused.Pause();
+        Run(0.6f);
+        Assert.NotNull(paused.Source.clip);
+        paused.UnPause();
+        Run(0.1f);
+        Assert.Null(paused.Source.clip);
+
+        var stopped = BAudioManager.CreateSfx(clip("Stopped", 0.5f));
+        stopped.Play().ReleaseWhenFinished();
+        stopped.Stop();
+        Run(0.1f);
+        var taken = new System.Collections.Generic.List<Wrapper>();
+        for (sources = Object.FindObjectsOfType<AudioSource>().Length; Object.FindObjectsOfType<AudioSource>().Length == sources;)
+            taken.Add(BAudioManager.CreateSfx(clip("Take")));
+        Assert.Equal(taken.Count, taken.Distinct().Count());
     }
 
     [Fact]

@@ -119,6 +119,12 @@ public class GameplayTests : World
         Run(0.1f);
         Assert.True(Gone(missile));
         Assert.False(Logged("Missile Bump"));
+
+        BBaseObject crate = thing("Crate", 4940f, true);
+        Make("Wall", 5000f).AddComponent<BoxCollider2D>().size = new Vector2(50f, 50f);
+        crate.GetComponent<Rigidbody2D>().velocity = new Vector2(900f, 0f);
+        Run(0.1f);
+        Assert.True(Gone(crate));
     }
 
     [Fact]
@@ -151,6 +157,7 @@ public class GameplayTests : World
         {
             var camera = Make("Camera");
             camera.tag = "MainCamera";
+            camera.transform.position = new Vector3(0f, 270f, -10f);
             camera.AddComponent<Camera>();
             var level = Make("Level");
             level.AddComponent<BLevelSorter>();
@@ -161,15 +168,16 @@ public class GameplayTests : World
                 return r;
             }
             high = prop("High", 540f, level.transform);
-            low = prop("Low", 108f, level.transform);
-            back = prop("Back", 108f, level.transform, "Default");
+            low = prop("Low", 0f, level.transform);
+            back = prop("Back", 0f, level.transform, "Default");
             child = prop("Child", 0f, high.transform);
             child.sortingOrder = 3;
         });
         BLevelSorter.ShowWindow();
-        Assert.Equal((-50, -10, 0, -47), (high.sortingOrder, low.sortingOrder, back.sortingOrder, child.sortingOrder));
+        BLevelSorter.ShowWindow();
+        Assert.Equal((-75, -25, 0, -72), (high.sortingOrder, low.sortingOrder, back.sortingOrder, child.sortingOrder));
         BLevelSorter.SetSortOrder(back);
-        Assert.Equal(-10, back.sortingOrder);
+        Assert.Equal(-25, back.sortingOrder);
     }
 
     [Fact]

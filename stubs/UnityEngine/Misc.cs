@@ -28,7 +28,12 @@ namespace UnityEngine
                 return null;
             }
         }
-        public Vector3 ScreenToViewportPoint(Vector3 _position) => new Vector3(_position.x / Screen.width, _position.y / Screen.height, _position.z);
+        /// <summary>Orthographic, one world unit a screen pixel, centred on the camera.</summary>
+        public Vector3 WorldToViewportPoint(Vector3 _position)
+        {
+            Vector3 local = _position - transform.position;
+            return new Vector3(local.x / Screen.width + 0.5f, local.y / Screen.height + 0.5f, local.z);
+        }
     }
 
     public class Renderer : Component
