@@ -26,7 +26,7 @@ public class BAudioManager : MonoBehaviour
             if (instance == null)
             {
                 // The first access creates the manager if none exists yet, so static calls such as
-                // acquireAudioSoure can run before any scene object has woken.
+                // acquireAudioSource can run before any scene object has woken.
                 instance = SingletonScriptGenerator.Create<BAudioManager>();
             }
             return instance;
@@ -68,7 +68,7 @@ public class BAudioManager : MonoBehaviour
         var currentSource = GetMusic(_channel);
         if (currentSource == null)
         {
-            currentSource = acquireAudioSoure();
+            currentSource = acquireAudioSource();
             var currentChannelSize = musicSources.Count;
             // Grows the list so that _channel becomes a valid index. For example, with 2 slots and
             // channel 5, 5 - 2 + 1 = 4 nulls are added, giving 6 slots.
@@ -181,7 +181,7 @@ public class BAudioManager : MonoBehaviour
     public static SingleSourceAudioWrapper CreateSfx(AudioClip _clip)
     {
         // Unlike music there is no limit per slot: every call takes a new or pooled source.
-        var currentSource = acquireAudioSoure();
+        var currentSource = acquireAudioSource();
         playingSfx.Add(currentSource);
 
         currentSource.SetClip(_clip).SetType(AudioType.Sfx).Set2DSound();
@@ -199,7 +199,7 @@ public class BAudioManager : MonoBehaviour
     /// <returns>IAudioWrapper object to configure the audio source</returns>
     public static SingleSourceAudioWrapper CreateSfx(AudioClip _clip, Vector3 _worldPosition, float _distance = 30.0f, AudioRolloffMode _mode = AudioRolloffMode.Linear)
     {
-        var currentSource = acquireAudioSoure();
+        var currentSource = acquireAudioSource();
         playingSfx.Add(currentSource);
 
         // Set3DSound moves the pooled source's own transform. The position stays on the object
@@ -229,7 +229,7 @@ public class BAudioManager : MonoBehaviour
     /// Not thread safe!
     /// </summary>
     /// <returns></returns>
-    private static SingleSourceAudioWrapper acquireAudioSoure()
+    private static SingleSourceAudioWrapper acquireAudioSource()
     {
         SingleSourceAudioWrapper newSource;
         if (audioSourcePool.Count == 0)
@@ -453,12 +453,12 @@ public class BAudioManager : MonoBehaviour
         /// <summary>
         /// Seconds to wait before playback, used by Play on the DSP clock. Stop resets it to 0.
         /// </summary>
-        public double Delay { get => du; private set => du = value; }
+        public double Delay { get => delay; private set => delay = value; }
         public bool Paused { get; private set; }
 
         private AudioSource source;
         private AudioType type;
-        private double du;
+        private double delay;
         private Coroutine release;
 
         public SingleSourceAudioWrapper(AudioSource _source)
@@ -638,9 +638,9 @@ public class BAudioManager : MonoBehaviour
         /// <summary>
         /// SetDelay forwards to the layers and does not change this value.
         /// </summary>
-        public double Delay { get => dv; private set => dv = value; }
+        public double Delay { get => delay; private set => delay = value; }
 
-        private double dv;
+        private double delay;
 
         public MultiSourceAudioWrapper() { }
 
