@@ -83,9 +83,9 @@ public class BExampleAudio : MonoBehaviour
         {
             // Only the looping layers (ids 0 and 3) are checked, so a lone intro layer still
             // counts as no music.
-            BAudioManager.SingleSourceAudioWrapper mfx = BAudioManager.GetMusic(0);
-            BAudioManager.SingleSourceAudioWrapper mbeach = BAudioManager.GetMusic(3);
-            if (mfx == null && mbeach == null)
+            BAudioManager.SingleSourceAudioWrapper beachMusic = BAudioManager.GetMusic(0);
+            BAudioManager.SingleSourceAudioWrapper junkyardMusic = BAudioManager.GetMusic(3);
+            if (beachMusic == null && junkyardMusic == null)
             {
                 F.enabled = false;
                 D.enabled = false;
