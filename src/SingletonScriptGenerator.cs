@@ -16,17 +16,17 @@ public static class SingletonScriptGenerator
 			manager.tag = "GameManager";
 		}
 
-		T uiMgr = manager.GetComponent<T>();
+		T component = manager.GetComponent<T>();
 
-		if (uiMgr == null)
+		if (component == null)
 		{
-			uiMgr = manager.AddComponent<T>();
+			component = manager.AddComponent<T>();
 		}
 		else
 		{
 			Debug.LogWarningFormat("Can't have two instances of {0}", typeof(T));
 		}
 
-		return uiMgr;
+		return component;
 	}
 }
