@@ -51,7 +51,7 @@ public class RangedValueMany : IRangeValue
 		}
 	}
 
-	public RangedValueMany(params int[] _floats) : this(System.Linq.Enumerable.ToArray(_floats.Select(i => (float)i))) { }
+	public RangedValueMany(params int[] _values) : this(_values.Select(i => (float)i).ToArray()) { }
 
 	/// <summary>
 	/// Example: values {0,10,20} and t 0.75 give segment 1, local t 0.5, result 15. t of 1 lands
