@@ -31,8 +31,8 @@ public class BBaseObject : MonoBehaviour
     {
         // Either axis at 800 or more triggers an explosion. Being hit checks the other body's
         // speed, hitting checks this one's. A collider without a body, such as a wall, never hits.
-        bool beingHitShouldExplode = canExplodeOnBeingHit && collision.rigidbody != null && (Mathf.Abs(collision.rigidbody.velocity.x) >= 800f || Mathf.Abs(collision.rigidbody.velocity.y) >= 800f);
-        bool hittingShouldExplode = canExplodeOnHitting && (Mathf.Abs(rb.velocity.x) >= 800f || Mathf.Abs(rb.velocity.y) >= 800f);
+        bool beingHitShouldExplode = canExplodeOnBeingHit && collision.rigidbody != null && (Mathf.Abs(collision.rigidbody.velocity.x) >= DesignValues.Objects.ExplodeThresholdVelocity || Mathf.Abs(collision.rigidbody.velocity.y) >= DesignValues.Objects.ExplodeThresholdVelocity);
+        bool hittingShouldExplode = canExplodeOnHitting && (Mathf.Abs(rb.velocity.x) >= DesignValues.Objects.ExplodeThresholdVelocity || Mathf.Abs(rb.velocity.y) >= DesignValues.Objects.ExplodeThresholdVelocity);
         // A player touch launches the object instead, unless the object itself is fast enough to
         // explode.
         if (collision.gameObject.CompareTag("Player") && !hittingShouldExplode)
@@ -66,7 +66,7 @@ public class BBaseObject : MonoBehaviour
     {
         // Caps speed at 2000 and keeps the direction.
         var velos = rb.velocity.magnitude;
-        velos = Mathf.Clamp(velos, -2000f, 2000f);
+        velos = Mathf.Clamp(velos, -DesignValues.Objects.ObjectMaxVelocity, DesignValues.Objects.ObjectMaxVelocity);
         rb.velocity = rb.velocity.normalized * velos;
     }
 
