@@ -44,18 +44,15 @@ public class BCameraShake : MonoBehaviour
     }
     public void SmallShake()
     {
-        Vector3 mag = new Vector3(smallMag, smallMag, 0);
-        CustomShake(mag, smallTime);
+        CustomShake(new Vector3(smallMag, smallMag, 0), smallTime);
     }
     public void MediumShake()
     {
-        Vector3 mag = new Vector3(mediumMag, mediumMag, 0);
-        CustomShake(mag, mediumTime);
+        CustomShake(new Vector3(mediumMag, mediumMag, 0), mediumTime);
     }
     public void BigShake()
     {
-        Vector3 mag = new Vector3(bigMag, bigMag, 0);
-        CustomShake(mag, bigTime);
+        CustomShake(new Vector3(bigMag, bigMag, 0), bigTime);
     }
     public void CustomShake(Vector3 _shakeAmount, float _time)
     {

@@ -77,7 +77,6 @@ public class BLevelSorter : MonoBehaviour
 
     static int getSortOrder(float _y)
     {
-        int yPos = -1 * (int)(100f * _y); //precision
-        return yPos;
+        return -1 * (int)(100f * _y); //precision
     }
 }

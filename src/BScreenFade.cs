@@ -56,8 +56,7 @@ public class BScreenFade : BBaseUI
     {
         // The component sits on a child of the spawned prefab, so finishFade destroys its parent
         // to remove the whole canvas.
-        BScreenFade fade = Instantiate((GameObject)Resources.Load("Prefabs/UI/FadeCanvas")).GetComponentInChildren<BScreenFade>();
-        return fade;
+        return Instantiate((GameObject)Resources.Load("Prefabs/UI/FadeCanvas")).GetComponentInChildren<BScreenFade>();
     }
 
     /// <summary>
@@ -191,7 +190,7 @@ public class BScreenFade : BBaseUI
     /// <param name="_time">Time.</param>
     /// <param name="_percentCall">Percent call.</param>
     /// <param name="_destroy">If set to <c>true</c> destroy.</param>
-    IEnumerator finishFade(DG.Tweening.Tweener _currentTween, float _time, float _percentCall, bool _destroy)
+    IEnumerator finishFade(Tweener _currentTween, float _time, float _percentCall, bool _destroy)
     {
         // With _percentCall at 1 the full fade has already elapsed.
         if (!Mathf.Approximately(1, _percentCall))

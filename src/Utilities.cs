@@ -107,13 +107,12 @@ public static class Utilities
     /// </summary>
     public static Tweener DOFade(this SkeletonRenderer _skel, float _endvalue, float _duration, int _loops, LoopType _loopType)
     {
-        Tweener t = DOTween.To(
+        return DOTween.To(
             () => _skel.skeleton.A,
             (a) => _skel.skeleton.A = a,
             _endvalue,
             _duration)
         .SetLoops(_loops, _loopType);
-        return t;
     }
 
 	public static void SafeStopCoroutine(this MonoBehaviour _self, ref Coroutine _routine)
@@ -135,8 +134,7 @@ public static class Utilities
 		string rdmVariable = "";
 		rdmVariable += Random.Range (1000000, 8000000);
 		rdmVariable += Random.Range (1000000, 8000000);
-		string newurl = url + "?p=" + rdmVariable;
-		return newurl;
+		return url + "?p=" + rdmVariable;
 	}
 	public static bool FiftyFifty { get { return Random.value <= 0.5f; } }
 
@@ -271,8 +269,7 @@ public static class Utilities
 		MemoryStream memStream = new MemoryStream();
 		binFormatter.Serialize(memStream, obj);
 
-		byte[] bytes = memStream.ToArray();
-		return bytes;
+		return memStream.ToArray();
 	}
 
 	/// <summary>
@@ -288,8 +285,7 @@ public static class Utilities
 		}
 		memStream.Write(arrBytes, 0, arrBytes.Length);
 		memStream.Seek(0, SeekOrigin.Begin);
-		T obj = (T) binFormatter.Deserialize(memStream);
-		return obj;
+		return (T) binFormatter.Deserialize(memStream);
 	}
 	#endregion
 }
